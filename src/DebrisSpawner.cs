@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Spawns a cloud whenever the counter reaches 2 and then resets it, so one cloud comes every third
+/// frame.
+/// </summary>
+public class DebrisSpawner : MonoBehaviour {
+	int frames;
+	GameObject startPos;
+
+	// Use this for initialization
+	void Start () {
+		startPos = GameObject.Find("DebrisStart");
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		//Spawn star cloud in every 3 frames
+		if (frames == 2){
+			//We spawn within a cylinder behind the player
+			float ang = Random.value * 2 * Mathf.PI;
+			float radius = Random.value * 128f;
+			// Clamping a uniform 0..128 radius piles every draw below 64 onto the inner wall, so
+			// about half of all clouds sit at radius 64.
+			radius = Mathf.Clamp(radius, 64f, 128f);
+			float x = Mathf.Cos(ang) * radius;
+			float y = Mathf.Sin(ang) * radius;
+		
+			Vector3 loc = startPos.transform.position + new Vector3(0f, y, x);
+			GameObject debris = Instantiate(Resources.Load("Debris"), loc, Quaternion.identity) as GameObject;
+
+			frames = 0;
+		}
+		frames++;
+	}
+}
