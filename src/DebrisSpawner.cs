@@ -19,10 +19,7 @@ public class DebrisSpawner : MonoBehaviour {
 		if (frames == 2){
 			//We spawn within a cylinder behind the player
 			float ang = Random.value * 2 * Mathf.PI;
-			float radius = Random.value * 128f;
-			// Clamping a uniform 0..128 radius piles every draw below 64 onto the inner wall, so
-			// about half of all clouds sit at radius 64.
-			radius = Mathf.Clamp(radius, 64f, 128f);
+			float radius = 64f + Random.value * 64f;
 			float x = Mathf.Cos(ang) * radius;
 			float y = Mathf.Sin(ang) * radius;
 		
@@ -30,7 +27,8 @@ public class DebrisSpawner : MonoBehaviour {
 			GameObject debris = Instantiate(Resources.Load("Debris"), loc, Quaternion.identity) as GameObject;
 
 			frames = 0;
+		} else {
+			frames++;
 		}
-		frames++;
 	}
 }

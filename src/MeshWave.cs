@@ -49,21 +49,23 @@ public class MeshWave : MonoBehaviour {
 		// Index of the current window; e.g. 60 s through a 120 s song with 2000 windows gives
 		// 1000.
 		int analysisIndex = (int)(ct * numAnalysisPoints); //Array Index
-		//sanitize analysis index, forcing analysis to be forward looking
-	    analysisIndex = Mathf.Clamp(analysisIndex - (int)(0.25 * nOdfVisible), 0, numAnalysisPoints - 1);
-	    int endAnalysisIndex = Mathf.Clamp(analysisIndex + (int)(0.75 * nOdfVisible), 0, numAnalysisPoints - 1); //Leave enough room to fill all the relevant data points
+		//the visible points run from 20 windows behind the current one to 60 ahead of it
+	    int startAnalysisIndex = analysisIndex - (int)(0.25 * nOdfVisible);
+	    int endAnalysisIndex = Mathf.Clamp(analysisIndex + (int)(0.75 * nOdfVisible), 0, numAnalysisPoints); //Leave enough room to fill all the relevant data points
+	    analysisIndex = Mathf.Clamp(analysisIndex, 0, numAnalysisPoints - 1);
 
 		//Set RMS, which is used for the bloom intensity
-		RMS = analysis[analysisIndex + (int)(0.25 * nOdfVisible)];
+		RMS = analysis[analysisIndex];
 
 		//Array to store the visible ODF points as a singl
 		const int nVertexSize = nOdfVisible;
-		// When the range is cut short at the end of the clip, the trailing entries stay zero and
-		// the wave flattens.
+		// Points before the clip's start or past its end stay zero and the wave flattens there.
 		float[] odfVisible = new float[nVertexSize];
 	    int j = 0;
-	    for (int i = analysisIndex; i < endAnalysisIndex; i++){
-	    	odfVisible[j] = analysis[i];
+	    for (int i = startAnalysisIndex; i < endAnalysisIndex; i++){
+	    	if (i >= 0){
+	    		odfVisible[j] = analysis[i];
+	    	}
 	    	j++;
 	    }
 
@@ -172,9 +174,7 @@ public class MeshWave : MonoBehaviour {
 	        for (int k = o; k < o+wsize*clip.channels; k++){
 	            val += System.Math.Abs(sampledata[k]);
 	        }
-	        // Divides by the frame count only, so a stereo clip gives values up to twice as large
-	        // as mono.
-	        val /= (float)wsize;
+	        val /= (float)(wsize * clip.channels);
 	        analysis[i] = val;
 	        j++;
 	    }

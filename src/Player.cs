@@ -168,7 +168,7 @@ public class Player : MonoBehaviour {
 			}
 
 			//Input checking
-			if (Input.GetKeyDown(KeyCode.A) || Input.GetKeyDown(KeyCode.RightArrow)){
+			if (Input.GetKeyDown(KeyCode.D) || Input.GetKeyDown(KeyCode.RightArrow)){
 				lane += 1;
 				// Keeps the player inside the lanes opened so far.
 				if (lane > manager.nLanes - 1){
@@ -176,7 +176,7 @@ public class Player : MonoBehaviour {
 				}
 			}
 
-			if (Input.GetKeyDown(KeyCode.D) || Input.GetKeyDown(KeyCode.LeftArrow)){
+			if (Input.GetKeyDown(KeyCode.A) || Input.GetKeyDown(KeyCode.LeftArrow)){
 				lane -= 1;
 				if (lane < 0){
 					lane = 0;

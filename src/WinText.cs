@@ -17,6 +17,7 @@ public class WinText : MonoBehaviour {
 	public void Show(){
 		shown = true;
 		visibility = 1;
+		shownFrames = 0;
 	}
 	
 	// Update is called once per frame

@@ -55,11 +55,10 @@ namespace UnityEngine {
 		}
 	}
 
+	//no rotation is applied here, so a quaternion carries nothing
 	public struct Quaternion {
-		public float x, y, z, w;
-
 		public static Quaternion identity {
-			get { return new Quaternion { w = 1f }; }
+			get { return new Quaternion(); }
 		}
 	}
 
