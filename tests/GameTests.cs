@@ -17,8 +17,9 @@ public class GameTests {
 		return new AudioClip(data, channels, rate);
 	}
 
-	static AudioClip Steady(float level, int seconds = 140){
-		return Clip(Enumerable.Repeat(level, seconds).ToArray());
+	//140 s: long enough to reach the win
+	static AudioClip Steady(float level){
+		return Clip(Enumerable.Repeat(level, 140).ToArray());
 	}
 
 	static GameObject[] Build(params AudioClip[] clips){
