@@ -86,11 +86,11 @@ public static class Program {
 		Manager manager = GameObject.Find("Manager").GetComponent<Manager>();
 		GameObject[] lanes = GameObject.FindGameObjectsWithTag("wavelane");
 		Vector3 pos = player.transform.position;
+		GameObject camera = GameObject.Find("Main Camera");
 		string status = string.Format("time {0:F2} started {1} alive {2} lives '{3}' lane {4}/{5} speed {6:F1} player ({7:F1}, {8:F1}, {9:F1}) camera z {10:F1} bloom {11:F2}",
 			lanes[0].GetComponent<AudioSource>().time, player.started, player.alive,
 			GameObject.Find("LifeText").GetComponent<TextMesh>().text, player.lane, manager.nLanes, manager.speed,
-			pos.x, pos.y, pos.z, GameObject.Find("Main Camera").transform.position.z,
-			GameObject.Find("Main Camera").GetComponent<BloomAndFlares>().bloomIntensity);
+			pos.x, pos.y, pos.z, camera.transform.position.z, camera.GetComponent<BloomAndFlares>().bloomIntensity);
 		foreach (GameObject lane in lanes){
 			MeshWave wave = lane.GetComponent<MeshWave>();
 			status += string.Format(" | lane {0} {1} rms {2:F3}", wave.meshId, lane.GetComponent<Renderer>().enabled ? "shown" : "hidden", wave.RMS);
