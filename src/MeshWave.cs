@@ -88,7 +88,7 @@ public class MeshWave : MonoBehaviour {
 				float xPos = ((float)x/(xSegments-1) - .5f) * sheight;
 
 				//Dampening factor
-				float normTime = 1f - Mathf.Abs(x - (int)(0.25f * nOdfVisible)) / nOdfVisible / 2;
+				float normTime = 1f - Mathf.Abs(x - (int)(0.25f * nOdfVisible)) / (float)nOdfVisible / 2;
 				float dampeningFactor = Mathf.Pow(normTime, 4);
 				dampeningFactor *= RMS * 4f;
 				dampeningFactor += 1f;

@@ -291,12 +291,15 @@ public class Player : MonoBehaviour {
 				foreach (var lane0 in lanes){
 					MeshWave mw0 = lane0.GetComponent<MeshWave>();
 					mw0.GetComponent<AudioSource>().pitch = manager.speed;
+					mw0.GetComponent<AudioSource>().time = startTime;
 					if (!mw0.GetComponent<AudioSource>().isPlaying){
 						mw0.GetComponent<AudioSource>().Play();
 					}
 				}
 				GameObject.Find("Musicrev").GetComponent<AudioSource>().pitch = manager.speed;
 				GameObject.Find("MusicBG").GetComponent<AudioSource>().pitch = manager.speed;
+				musicrev.time = startTime;
+				musicbg.time = startTime;
 				if (!musicrev.isPlaying){
 					musicrev.Play();
 				}
