@@ -23,7 +23,7 @@ public class FX : MonoBehaviour {
 			bloom_intensity += mw.RMS;
 		}
 
-		BloomAndFlares bloom_comp = (BloomAndFlares)GetComponent<BloomAndFlares>();
+		BloomAndFlares bloom_comp = GetComponent<BloomAndFlares>();
 		// Bloom starts at 0.8 with all lanes silent and rises 1.8 per unit of summed RMS.
 		bloom_comp.bloomIntensity = 0.8f + bloom_intensity * 1.8f;
 	}

@@ -70,11 +70,8 @@ public class MeshWave : MonoBehaviour {
 	    }
 
 	    //Declare resolution of mesh, hardcoded and limited by current ODF array space.
-	    float w = (2 * 16f);
-	    float h = (2 * 64f);
-
-	    float swidth = (float)w;
-	    float sheight = (float)h;
+	    float swidth = 2 * 16f;
+	    float sheight = 2 * 64f;
 	    // The face indexing below divides by (zSegments-1) to find the row, so it only holds when
 	    // both counts are equal.
 	    int xSegments = 80; //these two parameters have to remain equal or face--triangle connection breaks
@@ -161,7 +158,7 @@ public class MeshWave : MonoBehaviour {
 		//This function does the analysis.
 		AudioClip clip = GetComponent<AudioSource>().clip;
 		// Samples are interleaved, so the buffer holds frames times channels.
-		float[] sampledata = new float[(int)(clip.samples * clip.channels)];
+		float[] sampledata = new float[clip.samples * clip.channels];
 		clip.GetData(sampledata, 0);
 
 	    int windows = clip.samples / wsize;
@@ -174,12 +171,12 @@ public class MeshWave : MonoBehaviour {
 	        for (int k = o; k < o+wsize*clip.channels; k++){
 	            val += System.Math.Abs(sampledata[k]);
 	        }
-	        val /= (float)(wsize * clip.channels);
+	        val /= wsize * clip.channels;
 	        analysis[i] = val;
 	        j++;
 	    }
 
-	    numAnalysisPoints = (int)windows;
+	    numAnalysisPoints = windows;
 	}
 
 	void Start () {
