@@ -24,7 +24,7 @@ public class DebrisSpawner : MonoBehaviour {
 			float y = Mathf.Sin(ang) * radius;
 		
 			Vector3 loc = startPos.transform.position + new Vector3(0f, y, x);
-			GameObject debris = Instantiate(Resources.Load("Debris"), loc, Quaternion.identity) as GameObject;
+			Instantiate(Resources.Load("Debris"), loc, Quaternion.identity);
 
 			frames = 0;
 		} else {

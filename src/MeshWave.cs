@@ -58,9 +58,8 @@ public class MeshWave : MonoBehaviour {
 		RMS = analysis[analysisIndex];
 
 		//Array to store the visible ODF points as a singl
-		const int nVertexSize = nOdfVisible;
 		// Points before the clip's start or past its end stay zero and the wave flattens there.
-		float[] odfVisible = new float[nVertexSize];
+		float[] odfVisible = new float[nOdfVisible];
 	    int j = 0;
 	    for (int i = startAnalysisIndex; i < endAnalysisIndex; i++){
 	    	if (i >= 0){
@@ -93,8 +92,6 @@ public class MeshWave : MonoBehaviour {
 				//Spatial (Z Axis) Dampening Factor
 				float spatialDampeningFactor = Mathf.Abs(z - zSegments/2f) / (zSegments/2f);
 				spatialDampeningFactor *= 4f;
-
-				float dampening = dampeningFactor;
 
 				float secondspacewave = Mathf.Sin(xPos * (0.4f + RMS) - Time.time * 60f) * 2f * (RMS * 1.9f + 0.1f);
 				verticies[x + z * xSegments] = new Vector3(xPos, (odfVisible[x] * exaggeration * 2.4f * dampeningFactor) + (secondspacewave), zPos) //Main logic for Y axis vertex mod
@@ -164,7 +161,6 @@ public class MeshWave : MonoBehaviour {
 	    int windows = clip.samples / wsize;
 	    analysis = new float[windows];
 
-	    int j = 0;
 	    for (int i = 0; i < windows; i++){
 	        float val = 0;
 	        int o = i * wsize * clip.channels;
@@ -173,7 +169,6 @@ public class MeshWave : MonoBehaviour {
 	        }
 	        val /= wsize * clip.channels;
 	        analysis[i] = val;
-	        j++;
 	    }
 
 	    numAnalysisPoints = windows;
@@ -223,6 +218,5 @@ public class MeshWave : MonoBehaviour {
 	}
 
 	void LateUpdate(){
-		AudioSource aud = GetComponent<AudioSource>();
 	}
 }

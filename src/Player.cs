@@ -28,8 +28,7 @@ public class Player : MonoBehaviour {
 	/// </summary>
 	public Vector3 PosXLane(int lane){
 		//Helper function that takes lane and gets world position
-		Vector3 ret = new Vector3(-32f, 0.1f, lane * laneSize - laneSize);
-		return ret;
+		return new Vector3(-32f, 0.1f, lane * laneSize - laneSize);
 	}
 
 	//Mutating function
@@ -154,7 +153,7 @@ public class Player : MonoBehaviour {
 			lifeString = "IV";
 		}
 		//Update life text
-		lifeText.GetComponent<TextMesh>().text = string.Empty + lifeString;
+		lifeText.GetComponent<TextMesh>().text = lifeString;
 
 		if (isStarted == false){
 			//Exit update early if not started
