@@ -73,8 +73,8 @@ public class MeshWave : MonoBehaviour {
 	    float sheight = 2 * 64f;
 	    // The face indexing below divides by (zSegments-1) to find the row, so it only holds when
 	    // both counts are equal.
-	    int xSegments = 80; //these two parameters have to remain equal or face--triangle connection breaks
-	    int zSegments = 80;
+	    int xSegments = res; //these two parameters have to remain equal or face--triangle connection breaks
+	    int zSegments = res;
 		Vector3[] verticies = new Vector3[(xSegments) * (zSegments)];
 		for( int z = 0; z < zSegments; z++ )
 		{
