@@ -75,7 +75,7 @@ public class MeshWave : MonoBehaviour {
 	    // both counts are equal.
 	    int xSegments = res; //these two parameters have to remain equal or face--triangle connection breaks
 	    int zSegments = res;
-		Vector3[] verticies = new Vector3[(xSegments) * (zSegments)];
+		Vector3[] vertices = new Vector3[(xSegments) * (zSegments)];
 		for( int z = 0; z < zSegments; z++ )
 		{
 			float zPos = ((float)z/(zSegments-1) - .5f) * swidth;
@@ -94,19 +94,19 @@ public class MeshWave : MonoBehaviour {
 				spatialDampeningFactor *= 4f;
 
 				float secondspacewave = Mathf.Sin(xPos * (0.4f + RMS) - Time.time * 60f) * 2f * (RMS * 1.9f + 0.1f);
-				verticies[x + z * xSegments] = new Vector3(xPos, (odfVisible[x] * exaggeration * 2.4f * dampeningFactor) + (secondspacewave), zPos) //Main logic for Y axis vertex mod
+				vertices[x + z * xSegments] = new Vector3(xPos, (odfVisible[x] * exaggeration * 2.4f * dampeningFactor) + (secondspacewave), zPos) //Main logic for Y axis vertex mod
 					;
 			}
 		} //Vertex Setting
 	
 		//Making array for normals in vertex array
-		Vector3[] normals = new Vector3[verticies.Length];
+		Vector3[] normals = new Vector3[vertices.Length];
 		for (int n = 0; n < normals.Length; n++){
 			normals[n] = Vector3.up;
 		}
 
 		// UV
-		Vector2[] uvs = new Vector2[verticies.Length];
+		Vector2[] uvs = new Vector2[vertices.Length];
 		for( int v = 0; v < zSegments; v++ ) {
 			for( int u = 0; u < xSegments; u++ ) {
 				uvs[u + v * xSegments] = new Vector2( (float)u/(xSegments-1), (float)v/(zSegments-1) );
@@ -131,7 +131,7 @@ public class MeshWave : MonoBehaviour {
 		}
  
 		// set mesh properties, then clause with call to Mesh.Optimize()
-		mesh.vertices = verticies;
+		mesh.vertices = vertices;
 		mesh.normals = normals;
 		mesh.uv = uvs;
 		mesh.triangles = triangles;

@@ -47,8 +47,8 @@ public class Player : MonoBehaviour {
 
 	void FullRestart(){
 		//Fully restart entire program, not just from death. Could be callen on player win
-		foreach (var lane0 in lanes){
-			MeshWave mw = lane0.GetComponent<MeshWave>();
+		foreach (var waveLane in lanes){
+			MeshWave mw = waveLane.GetComponent<MeshWave>();
 			mw.GetComponent<AudioSource>().Play();
 			mw.GetComponent<AudioSource>().pitch = manager.speed;
 			mw.GetComponent<AudioSource>().time = 0;
@@ -81,8 +81,8 @@ public class Player : MonoBehaviour {
 		manager.speed += 0.2f;
 		GameObject.Find("DemoText").GetComponent<WinText>().Show();
 
-		foreach (var lane0 in lanes){
-			MeshWave mw = lane0.GetComponent<MeshWave>();
+		foreach (var waveLane in lanes){
+			MeshWave mw = waveLane.GetComponent<MeshWave>();
 			mw.GetComponent<AudioSource>().Play();
 			mw.GetComponent<AudioSource>().pitch = manager.speed;
 			mw.GetComponent<AudioSource>().time = 0;
@@ -214,8 +214,8 @@ public class Player : MonoBehaviour {
 							for (int i = 0; i < 64; i++){
 								Vector3 randomDirec = new Vector3(Random.value - 0.5f, Random.value - 0.5f, Random.value - 0.5f) * 16;
 
-								GameObject shrdlt = Instantiate(Resources.Load("Shardlet"), transform.position + randomDirec, Quaternion.identity) as GameObject;
-								shrdlt.GetComponent<Rigidbody>().AddExplosionForce(1000f, transform.position, 100f);
+								GameObject shardlet = Instantiate(Resources.Load("Shardlet"), transform.position + randomDirec, Quaternion.identity) as GameObject;
+								shardlet.GetComponent<Rigidbody>().AddExplosionForce(1000f, transform.position, 100f);
 							}
 
 							//Move player far away to latch to its corpse
@@ -234,8 +234,8 @@ public class Player : MonoBehaviour {
 
 							//Pitch down the song. This creates horrible feedback to the point at which it becomes listenable
 							pitchSpeedup = -0.33f;
-							foreach (var lane0 in lanes){
-								MeshWave mw0 = lane0.GetComponent<MeshWave>();
+							foreach (var waveLane in lanes){
+								MeshWave mw0 = waveLane.GetComponent<MeshWave>();
 								mw0.GetComponent<AudioSource>().pitch = pitchSpeedup;
 								if (!mw0.GetComponent<AudioSource>().isPlaying){
 									mw0.GetComponent<AudioSource>().Play();
@@ -287,8 +287,8 @@ public class Player : MonoBehaviour {
 				if (lanes[0].GetComponent<AudioSource>().time > 33f){
 					startTime = 33f;
 				}
-				foreach (var lane0 in lanes){
-					MeshWave mw0 = lane0.GetComponent<MeshWave>();
+				foreach (var waveLane in lanes){
+					MeshWave mw0 = waveLane.GetComponent<MeshWave>();
 					mw0.GetComponent<AudioSource>().pitch = manager.speed;
 					mw0.GetComponent<AudioSource>().time = startTime;
 					if (!mw0.GetComponent<AudioSource>().isPlaying){
